@@ -2,7 +2,7 @@ namespace DirtBlock
 {
     using System;
     using System.Reflection;
-    using DirtBlock.Controllers;
+    using global::DirtBlock.Controllers;
     using Harmony;
     using SMLHelper.V2.Assets;
     using SMLHelper.V2.Crafting;
