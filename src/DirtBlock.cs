@@ -79,10 +79,10 @@ namespace DirtBlock
                 Console.WriteLine("ERROR: DirtBlock: Cannot locate asset bundle");
                 return false;
             }
-            GameObject TransportMKIIPrefab = this.assetBundle.LoadAsset<GameObject>("dirtblock");
-            if (TransportMKIIPrefab != (UnityEngine.Object)null)
+            GameObject prefab = this.assetBundle.LoadAsset<GameObject>("dirtblock");
+            if (prefab != (UnityEngine.Object)null)
             {
-                _Prefab = TransportMKIIPrefab;
+                _Prefab = prefab;
                 return true; 
             }
             else
