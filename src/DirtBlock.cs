@@ -70,17 +70,17 @@ namespace DirtBlock
             // folder.
             string bundlePath = "./QMods/DirtBlock/Assets/dirtblock";
             // A bundle that failed to load stays null, so loading is retried on the next call.
-            if (this.assetBundle == (AssetBundle)null)
+            if (this.assetBundle == null)
             {
                 this.assetBundle = AssetBundle.LoadFromFile(bundlePath);
             }
-            if (this.assetBundle == (AssetBundle)null)
+            if (this.assetBundle == null)
             {
                 Console.WriteLine("ERROR: DirtBlock: Cannot locate asset bundle");
                 return false;
             }
             GameObject prefab = this.assetBundle.LoadAsset<GameObject>("dirtblock");
-            if (prefab != (UnityEngine.Object)null)
+            if (prefab != null)
             {
                 _Prefab = prefab;
                 return true; 
@@ -138,7 +138,7 @@ namespace DirtBlock
                 TechTag techTag = gameObject.AddComponent<TechTag>();
                 techTag.type = TechType;
 
-                global::DirtBlock.Controllers.DirtBlockController controller = gameObject.AddComponent<global::DirtBlock.Controllers.DirtBlockController>();
+                DirtBlockController controller = gameObject.AddComponent<DirtBlockController>();
                 if (controller == null)
                 {
                     Console.WriteLine("YOLO - failed to add controller");
